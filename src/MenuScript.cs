@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MenuScript : MonoBehaviour {
+
+	void Start () {
+		// Drops the last nine characters of NodeUrl to reach the server root; NodeUrl must be at
+		// least nine characters long.
+		print (Constants.NodeUrl.Substring (0, (Constants.NodeUrl.Length - 9))+"handler/Appicon/app_icon.png");
+		System.GC.Collect();
+		// Music plays unless the preference is exactly "false", so it is on by default when unset.
+		if (PlayerPrefs.GetString ("Music") !="false") {
+			SoundManager.instance.musicSource.Play ();
+		}
+		// Resets challenge and timer state each time the menu opens.
+		Constants.AcceptID = 0;
+		Constants.TimerSelect = 0;
+		Constants.IsChallanegGame = false;
+	}
+
+	void Update () {
+		if(Input.GetKeyUp(KeyCode.Escape))
+		{
+			Application.Quit();
+		}
+	}
+
+	public void StartClick()
+	{
+		SoundManager.instance.PlaySingleFirst(SoundManager.instance.StartSoundClip);
+		SceneManager.LoadScene("OptionScene");
+	}
+}
