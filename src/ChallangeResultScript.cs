@@ -43,7 +43,7 @@ public class ChallangeResultScript : MonoBehaviour
 		headers.Add ("Content-Type", "application/json");
 		
 		byte[] pData = System.Text.Encoding.ASCII.GetBytes (ourPostData.ToCharArray ());
-		WWW www = new WWW ("http://203.0.113.10:4042/Node_APi/ChallengeRecord", pData, headers);
+		WWW www = new WWW (Constants.hostAddress + "ChallengeRecord", pData, headers);
 		
 		print ("Loading.....");
 		yield return www;

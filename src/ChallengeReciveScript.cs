@@ -50,7 +50,7 @@ public class ChallengeReciveScript : MonoBehaviour
 		headers.Add ("Content-Type", "application/json");
 		
 		byte[] pData = System.Text.Encoding.ASCII.GetBytes (ourPostData.ToCharArray ());
-		WWW www = new WWW ("http://203.0.113.10:4042/Node_APi/RecieveChallenges", pData, headers);
+		WWW www = new WWW (Constants.hostAddress + "RecieveChallenges", pData, headers);
 		
 		print ("Loading.....");
 		yield return www;
@@ -102,7 +102,7 @@ public class ChallengeReciveScript : MonoBehaviour
 		headers.Add ("Content-Type", "application/json");
 		
 		byte[] pData = System.Text.Encoding.ASCII.GetBytes (ourPostData.ToCharArray ());
-		WWW www = new WWW ("http://203.0.113.10:4042/Node_APi/DeclineChallenge", pData, headers);
+		WWW www = new WWW (Constants.hostAddress + "DeclineChallenge", pData, headers);
 		
 		print ("Loading.....");
 		yield return www;

@@ -5,7 +5,8 @@ using UnityEngine.SceneManagement;
 
 public class Constants : MonoBehaviour
 {
-    public const string hostAddress = "http://203.0.113.10:4042/Node_APi/";
+    // The NODE_API_URL setting, else the game server's own address.
+    public static readonly string hostAddress = Environment.GetEnvironmentVariable("NODE_API_URL") ?? "http://203.0.113.10:4042/Node_APi/";
     public const string NoConnectionLabel = "No Internet Connection !!";
     public const string Music = "Music";
     public const string Sound = "Sound";

@@ -8,7 +8,7 @@ public class FBSharing : MonoBehaviour
     [HideInInspector]
     public Uri linkUri; 
 	[HideInInspector]
-	public string imageicon = "http://203.0.113.10:4042/Node_APi/".Substring(0, "http://203.0.113.10:4042/Node_APi/".Length - 9) + "handler/Appicon/app_icon.png";
+	public string imageicon = Constants.hostAddress.Substring(0, Constants.hostAddress.Length - 9) + "handler/Appicon/app_icon.png";
 	[HideInInspector]
 	public string tit = "Beard Racer";
     [HideInInspector]
@@ -23,7 +23,7 @@ public class FBSharing : MonoBehaviour
 
     void Start()
     {
-        imageicon = "http://203.0.113.10:4042/Node_APi/".Substring(0, "http://203.0.113.10:4042/Node_APi/".Length - 9) + "handler/Appicon/app_icon.png";
+        imageicon = Constants.hostAddress.Substring(0, Constants.hostAddress.Length - 9) + "handler/Appicon/app_icon.png";
         decp = "I just scored '" + Constants.Score + " points' on Beard Racer. Can you beat me?"; ;
         applink = "https://play.google.com/store/apps/details?id=com.beardracer";
 	    linkUri = new Uri(applink);

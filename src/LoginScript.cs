@@ -41,7 +41,7 @@ public class LoginScript : MonoBehaviour {
 		byte[] pData = System.Text.Encoding.ASCII.GetBytes(ourPostData.ToCharArray());
 		// The body is sent as ASCII, so non-ASCII characters in the name or ids do not survive the
 		// encoding.
-		WWW www = new WWW(Constants.NodeUrl+"login", pData,headers);
+		WWW www = new WWW(Constants.hostAddress+"login", pData,headers);
 		print ("Loading.....");
 		yield return www;
 
@@ -96,7 +96,7 @@ public class LoginScript : MonoBehaviour {
 		Dictionary<string,string> headers = new Dictionary<string,string>();
 		headers.Add("Content-Type", "application/json");
 		byte[] pData = System.Text.Encoding.ASCII.GetBytes(ourPostData.ToCharArray());
-		WWW www = new WWW(Constants.NodeUrl+"Updatehighscore", pData,headers);
+		WWW www = new WWW(Constants.hostAddress+"Updatehighscore", pData,headers);
 		print ("Loading.....");
 		yield return www;
 

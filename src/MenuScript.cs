@@ -4,9 +4,9 @@ using UnityEngine.SceneManagement;
 public class MenuScript : MonoBehaviour {
 
 	void Start () {
-		// Drops the last nine characters of NodeUrl to reach the server root; NodeUrl must be at
+		// Drops the last nine characters of hostAddress to reach the server root; hostAddress must be at
 		// least nine characters long.
-		print (Constants.NodeUrl.Substring (0, (Constants.NodeUrl.Length - 9))+"handler/Appicon/app_icon.png");
+		print (Constants.hostAddress.Substring (0, (Constants.hostAddress.Length - 9))+"handler/Appicon/app_icon.png");
 		System.GC.Collect();
 		// Music plays unless the preference is exactly "false", so it is on by default when unset.
 		if (PlayerPrefs.GetString ("Music") !="false") {
