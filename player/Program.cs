@@ -60,10 +60,10 @@ static class Program
         }
     }
 
-    /// <summary>One frame, and the first frame of the scene that it loaded.</summary>
+    /// <summary>One frame, then more while a scene was loaded or work is due, up to ten.</summary>
     static void Step()
     {
-        if (Engine.Frame()) Engine.Frame();
+        for (int frames = 0; frames < 10 && (Engine.Frame() || Engine.workDue); frames++) { }
     }
 
     static void Click(string button, string objectName)

@@ -139,6 +139,9 @@ static class Scenes
         gameOver.ScoreText = Label("Score", canvas);
         gameOver.LoginScreen = Object("LoginScreen", canvas, false);
         Label("LoginText", gameOver.LoginScreen, "Log in with Facebook");
+        gameOver.ChallengePanel = Object("ChallengePanel", canvas, false);
+        ChallengeSendScript send = gameOver.ChallengePanel.AddComponent<ChallengeSendScript>();
+        (send.parentItemObj, send.ItemObj, send.nofound) = List(gameOver.ChallengePanel, "No friends found", "SrNo", "Name");
     }
 
     static void ScoreTable()

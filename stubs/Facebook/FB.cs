@@ -1,6 +1,7 @@
 // Plain stand-in for the Facebook SDK, not the SDK itself: login signs in the profile whose JSON file
 // FB_PROFILE names (id, first_name, last_name, friends [{id, name}]), or is cancelled when none is
-// set; "/me" answers from that profile; a share is printed and answered with a post id.
+// set; "/me" answers from that profile; a share is printed and answered with a post id. Answers come
+// in the next frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,11 +61,11 @@ namespace Facebook.Unity
             string path = Environment.GetEnvironmentVariable("FB_PROFILE");
             if (string.IsNullOrEmpty(path))
             {
-                callback(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
+                Answer(callback, new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
                 return;
             }
             profile = JsonDocument.Parse(File.ReadAllText(path)).RootElement;
-            callback(new Result { RawResult = "{\"user_id\":\"" + Field("id") + "\",\"granted_permissions\":\"" + string.Join(",", permissions) + "\"}" });
+            Answer(callback, new Result { RawResult = "{\"user_id\":\"" + Field("id") + "\",\"granted_permissions\":\"" + string.Join(",", permissions) + "\"}" });
         }
 
         public static void LogOut() => profile = null;
@@ -73,13 +74,13 @@ namespace Facebook.Unity
         {
             if (profile == null || !query.StartsWith("/me"))
             {
-                callback(new Result { Error = "Not signed in, or not /me: " + query });
+                Answer(callback, new Result { Error = "Not signed in, or not /me: " + query });
                 return;
             }
             List<object> friends = profile.Value.GetProperty("friends").EnumerateArray()
                 .Select(f => (object)new Dictionary<string, object> { ["id"] = f.GetProperty("id").GetString(), ["name"] = f.GetProperty("name").GetString() })
                 .ToList();
-            callback(new Result
+            Answer(callback, new Result
             {
                 RawResult = profile.Value.GetRawText(),
                 ResultDictionary = new Dictionary<string, object>
@@ -95,8 +96,12 @@ namespace Facebook.Unity
         public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
         {
             Console.WriteLine("Facebook share: " + contentTitle + " | " + contentDescription + " | " + contentURL + " | " + photoURL);
-            callback(new Result { RawResult = "{\"postId\":\"" + Field("id") + "_" + ++posts + "\"}" });
+            Answer(callback, new Result { RawResult = "{\"postId\":\"" + Field("id") + "_" + ++posts + "\"}" });
         }
+
+        /// <summary>The SDK answers in a later frame.</summary>
+        static void Answer<T>(FacebookDelegate<T> callback, Result result) where T : IResult =>
+            UnityEngine.Engine.Later(() => callback((T)(IResult)result));
 
         static string Field(string name) => profile.Value.GetProperty(name).GetString();
     }
