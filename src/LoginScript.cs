@@ -73,7 +73,13 @@ public class LoginScript : MonoBehaviour {
 				// Stored as the string "true", not a bool or int, so readers must compare the
 				// text.
 				PlayerPrefs.SetString ("IsFbLoginUserKey","true");
-				SceneManager.LoadScene("ChallengeScene");
+				// A login for sharing shares the score and stays on the game-over screen.
+				AutologinScript autologin = GetComponent<AutologinScript> ();
+				if (autologin != null && autologin.SwitchSceneName == "FbShare") {
+					GetComponent<FBSharing> ().CallFbSharing ();
+				} else {
+					SceneManager.LoadScene("ChallengeScene");
+				}
 			} else {
 				// The loading overlay is hidden on failure; on success it stays up until the scene
 				// change.

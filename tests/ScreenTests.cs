@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Game;
 
-/// <summary>The jobs that need no server (J1-J7), played through the start.</summary>
+/// <summary>The jobs that need no server (J1-J7, the Twitter share of J12), played through the start.</summary>
 public class ScreenTests
 {
     [Fact]
@@ -123,5 +123,13 @@ public class ScreenTests
         string output = new Game().Play(Do("click StartClick", "click SettingClick", "click OnMusicClick", "click BackClick", "click BackClick", "show"));
         Assert.Single(Regex.Matches(output, "Play MenuMusic"));
         Assert.Equal("MenuScene", Shown(output, "Scene").Single());
+    }
+
+    [Fact]
+    public void TwitterShareOpensTheTweetPageWithTheScore()
+    {
+        string output = new Game().Play(Round(10, 30), Do("show", "click TwitterShare"));
+        Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=I+just+scored+%27" + Shown(output, "Text Score").Single()
+            + "+points%27+on+Beard+Racer.+Can+you+beat+me%3F+https%3A%2F%2Fplay.google.com%2Fstore%2F", output);
     }
 }

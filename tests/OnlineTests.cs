@@ -6,9 +6,9 @@ using System.Net.Sockets;
 using Xunit;
 using static Game;
 
-/// <summary>The Facebook login and the challenges between two players (J5's posting, J8-J11), against
-/// the game server stand-in on a loopback port of this test's own.</summary>
-public sealed class ChallengeTests : IDisposable
+/// <summary>The Facebook login, the challenges between two players and the Facebook share (J5's posting,
+/// J8-J12), against the game server stand-in on a loopback port of this test's own.</summary>
+public sealed class OnlineTests : IDisposable
 {
     static readonly string[] Login = Do("click StartClick", "click ChallengeClick", "click CallFBLogin");
     static readonly string[] ChallengesToMenu = Do("escape", "escape");
@@ -16,7 +16,7 @@ public sealed class ChallengeTests : IDisposable
     readonly NodeApiServer server;
     readonly string url;
 
-    public ChallengeTests()
+    public OnlineTests()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -134,5 +134,19 @@ public sealed class ChallengeTests : IDisposable
             Assert.Equal("10 Sec", Shown(output, "Text GameOption").Single());
             Assert.Equal(winner, Shown(output, "Text WinnerLabel").Single());
         }
+    }
+
+    [Fact]
+    public void FacebookShareLogsInWhenNeededAndSharesTheScore()
+    {
+        Game alice = Player("alice");
+        string first = alice.Play(Round(10, 30), Do("click CallFBShare", "show", "click CallFBLogin", "show"));
+        Assert.Equal("Log in with Facebook", Shown(first, "Text LoginText").First());
+        Assert.Contains("Facebook share: Beard Racer | I just scored '" + Shown(first, "Text Score").Last() + " points'", first);
+        string again = alice.Play(Round(10, 30), Do("click CallFBShare", "click CallFBShare", "show"));
+        Assert.Contains("Not Login", again);
+        Assert.Contains("Already Login", again);
+        Assert.Equal(2, again.Split("Sharing Success").Length - 1);
+        Assert.All(Shown(first + again, "Scene"), scene => Assert.Equal("GameOverScene", scene));
     }
 }
