@@ -16,7 +16,7 @@ namespace Facebook.Unity
 
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
@@ -65,7 +65,7 @@ namespace Facebook.Unity
                 return;
             }
             profile = JsonDocument.Parse(File.ReadAllText(path)).RootElement;
-            Answer(callback, new Result { RawResult = "{\"user_id\":\"" + Field("id") + "\",\"granted_permissions\":\"" + string.Join(",", permissions) + "\"}" });
+            Answer(callback, new Result { RawResult = "{\"user_id\":\"" + Field("id") + "\"}" });
         }
 
         public static void LogOut() => profile = null;
