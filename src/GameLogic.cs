@@ -205,13 +205,13 @@ public class GameLogic : MonoBehaviour
 		else if(Face.transform.localScale.x < Val75 && Face.transform.localScale.x > Val50)
 		{
 			NewScale = new Vector3(Face.transform.localScale.x - 0.055f, Face.transform.localScale.y - 0.055f, Face.transform.localScale.z - 0.055f);
-			Face.transform.localScale = Vector3.Lerp(Face.transform.localScale, NewScale, speed - 10 * Time.deltaTime);
+			Face.transform.localScale = Vector3.Lerp(Face.transform.localScale, NewScale, (speed - 10) * Time.deltaTime);
 			Face.transform.localPosition = new Vector3(0, Face.transform.localPosition.y + 15, 0);
 		}
 		else if(Face.transform.localScale.x < Val50 && Face.transform.localScale.x > Val25)
 		{
 			NewScale = new Vector3(Face.transform.localScale.x - 0.035f, Face.transform.localScale.y - 0.035f, Face.transform.localScale.z - 0.035f);
-			Face.transform.localScale = Vector3.Lerp(Face.transform.localScale, NewScale, speed - 20 * Time.deltaTime);
+			Face.transform.localScale = Vector3.Lerp(Face.transform.localScale, NewScale, (speed - 20) * Time.deltaTime);
 			Face.transform.localPosition = new Vector3(0, Face.transform.localPosition.y + 20, 0);
 		}
 		float differenceInScaling = BeforeScaling - Face.transform.localScale.x;

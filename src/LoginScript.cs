@@ -46,8 +46,8 @@ public class LoginScript : MonoBehaviour {
 		yield return www;
 
 		print("Data Loaded .");
-		// Parsing happens before the empty check, so an empty or non-JSON reply fails here rather
-		// than reaching the else branch.
+		// Parsing happens before the empty check: an empty reply parses to an empty JsonData and reaches
+		// the else branch, while a non-JSON reply fails here.
 		JsonData jsonResponse = JsonMapper.ToObject (www.text);
 		if(www.text!=null && www.text!=string.Empty)
 		{

@@ -8,8 +8,9 @@ public class MenuScript : MonoBehaviour {
 		// least nine characters long.
 		print (Constants.hostAddress.Substring (0, (Constants.hostAddress.Length - 9))+"handler/Appicon/app_icon.png");
 		System.GC.Collect();
-		// Music plays unless the preference is exactly "false", so it is on by default when unset.
-		if (PlayerPrefs.GetString ("Music") !="false") {
+		// Music plays unless the preference is exactly "false", so it is on by default when unset; a track
+		// already playing goes on.
+		if (PlayerPrefs.GetString ("Music") !="false" && !SoundManager.instance.musicSource.isPlaying) {
 			SoundManager.instance.musicSource.Play ();
 		}
 		// Resets challenge and timer state each time the menu opens.
