@@ -6,8 +6,8 @@ using System.Net.Sockets;
 using Xunit;
 using static Game;
 
-/// <summary>The Facebook login, the challenges between two players and the Facebook share (J5's posting,
-/// J8-J12), against the game server stand-in on a loopback port of this test's own.</summary>
+/// <summary>The Facebook login, the best scores' posting, the challenges between two players and the
+/// Facebook share, against the game server stand-in on a loopback port of this test's own.</summary>
 public sealed class OnlineTests : IDisposable
 {
     static readonly string[] Login = Do("click StartClick", "click ChallengeClick", "click CallFBLogin");

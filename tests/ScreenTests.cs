@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Game;
 
-/// <summary>The jobs that need no server (J1-J7, the Twitter share of J12), played through the start.</summary>
+/// <summary>The screens that need no server, and the Twitter share, played through the start.</summary>
 public class ScreenTests
 {
     [Fact]
