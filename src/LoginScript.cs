@@ -59,20 +59,20 @@ public class LoginScript : MonoBehaviour {
 
 				// Only a larger server score replaces the local one, and the same value is then
 				// posted back; each upload finishes before the next starts.
-				if(PlayerPrefs.GetInt("HighScore_10sec")<(int)jsonResponse["user"]["highScore_10"])
+				if(PlayerPrefs.GetInt(Constants.HighScore_10sec)<(int)jsonResponse["user"]["highScore_10"])
 				{
-					PlayerPrefs.SetInt("HighScore_10sec",(int)jsonResponse["user"]["highScore_10"]);
-					yield return StartCoroutine (UpdateScoreEvent(10,PlayerPrefs.GetInt("HighScore_10sec")));
+					PlayerPrefs.SetInt(Constants.HighScore_10sec,(int)jsonResponse["user"]["highScore_10"]);
+					yield return StartCoroutine (UpdateScoreEvent(10,PlayerPrefs.GetInt(Constants.HighScore_10sec)));
 				}
-				if(PlayerPrefs.GetInt("HighScore_20sec")<(int)jsonResponse["user"]["highScore_20"])
+				if(PlayerPrefs.GetInt(Constants.HighScore_20sec)<(int)jsonResponse["user"]["highScore_20"])
 				{
-					PlayerPrefs.SetInt("HighScore_20sec",(int)jsonResponse["user"]["highScore_20"]);
-					yield return StartCoroutine (UpdateScoreEvent(20,PlayerPrefs.GetInt("HighScore_20sec")));
+					PlayerPrefs.SetInt(Constants.HighScore_20sec,(int)jsonResponse["user"]["highScore_20"]);
+					yield return StartCoroutine (UpdateScoreEvent(20,PlayerPrefs.GetInt(Constants.HighScore_20sec)));
 				}
 
 				// Stored as the string "true", not a bool or int, so readers must compare the
 				// text.
-				PlayerPrefs.SetString ("IsFbLoginUserKey","true");
+				PlayerPrefs.SetString (Constants.IsFbLoginUserKey,"true");
 				// A login for sharing shares the score and stays on the game-over screen.
 				AutologinScript autologin = GetComponent<AutologinScript> ();
 				if (autologin != null && autologin.SwitchSceneName == "FbShare") {

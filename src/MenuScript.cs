@@ -10,7 +10,7 @@ public class MenuScript : MonoBehaviour {
 		System.GC.Collect();
 		// Music plays unless the preference is exactly "false", so it is on by default when unset; a track
 		// already playing goes on.
-		if (PlayerPrefs.GetString ("Music") !="false" && !SoundManager.instance.musicSource.isPlaying) {
+		if (PlayerPrefs.GetString (Constants.Music) !="false" && !SoundManager.instance.musicSource.isPlaying) {
 			SoundManager.instance.musicSource.Play ();
 		}
 		// Resets challenge and timer state each time the menu opens.

@@ -13,7 +13,7 @@ public class OptionScript : MonoBehaviour
         System.GC.Collect();
         // Music counts as on unless the saved value is exactly "false", so an empty value still
         // plays.
-        if (PlayerPrefs.GetString("Music") != "false")
+        if (PlayerPrefs.GetString(Constants.Music) != "false")
         {
             // The music source persists across scenes, so skipping Play avoids restarting the
             // track each time this menu reopens.
@@ -58,7 +58,7 @@ public class OptionScript : MonoBehaviour
         {
             // A saved login with a live session opens challenges, a saved login without one logs
             // in again, and no saved login opens the login scene.
-            if (PlayerPrefs.GetString("IsFbLoginUserKey") == "true")
+            if (PlayerPrefs.GetString(Constants.IsFbLoginUserKey) == "true")
             {
                 if (Constants.IsLoginWithFb)
                 {
@@ -77,7 +77,7 @@ public class OptionScript : MonoBehaviour
         }
         else
         {
-            ToastScript.toast.Show("No Internet Connection !!", 2f);
+            ToastScript.toast.Show(Constants.NoConnectionLabel, 2f);
         }
         // The click sound plays in every branch, including when offline.
         SoundManager.instance.PlaySingleFirst(SoundManager.instance.StartSoundClip);

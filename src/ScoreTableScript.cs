@@ -12,8 +12,8 @@ public class ScoreTableScript : MonoBehaviour {
 	void Update () {
         // GetInt returns 0 for a missing key, so a round length never played shows 0. Both values
         // are reread every frame.
-        HighScore_10Sec.text=PlayerPrefs.GetInt("HighScore_10sec").ToString();
-        HighScore_20Sec.text=PlayerPrefs.GetInt("HighScore_20sec").ToString();
+        HighScore_10Sec.text=PlayerPrefs.GetInt(Constants.HighScore_10sec).ToString();
+        HighScore_20Sec.text=PlayerPrefs.GetInt(Constants.HighScore_20sec).ToString();
 
         if (Input.GetKeyUp(KeyCode.Escape))
         {

@@ -17,7 +17,7 @@ public class SettingScript : MonoBehaviour
     {
         // Only an exact "true" shows On. SoundManager fills empty values with "true" on first run,
         // so a fresh install starts with both On.
-        if (PlayerPrefs.GetString("Music").Equals("true"))
+        if (PlayerPrefs.GetString(Constants.Music).Equals("true"))
         {
             MusicBtn.sprite = OnSprite;
         }
@@ -25,7 +25,7 @@ public class SettingScript : MonoBehaviour
         {
             MusicBtn.sprite = OffSprite;
         }
-        if (PlayerPrefs.GetString("Sound").Equals("true"))
+        if (PlayerPrefs.GetString(Constants.Sound).Equals("true"))
         {
             SoundEffectBtn.sprite = OnSprite;
         }
@@ -49,18 +49,18 @@ public class SettingScript : MonoBehaviour
         // The click plays before the toggle. Turning effects on is silent for this click, while
         // turning them off still plays it.
         SoundManager.instance.PlaySingleFirst(SoundManager.instance.StartSoundClip);
-        if (PlayerPrefs.GetString("Music").Equals("true"))
+        if (PlayerPrefs.GetString(Constants.Music).Equals("true"))
         {
             MusicBtn.sprite = OffSprite;
             // Music changes take effect at once on the shared source.
             SoundManager.instance.musicSource.Stop();
-            PlayerPrefs.SetString("Music", "false");
+            PlayerPrefs.SetString(Constants.Music, "false");
         }
         else
         {
             MusicBtn.sprite = OnSprite;
             SoundManager.instance.musicSource.Play();
-            PlayerPrefs.SetString("Music", "true");
+            PlayerPrefs.SetString(Constants.Music, "true");
         }
     }
 
@@ -69,15 +69,15 @@ public class SettingScript : MonoBehaviour
         SoundManager.instance.PlaySingleFirst(SoundManager.instance.StartSoundClip);
         // Effects change only the saved value. Each PlaySingle call reads it again, so the next
         // effect follows the new state.
-        if (PlayerPrefs.GetString("Sound").Equals("true"))
+        if (PlayerPrefs.GetString(Constants.Sound).Equals("true"))
         {
             SoundEffectBtn.sprite = OffSprite;
-            PlayerPrefs.SetString("Sound", "false");
+            PlayerPrefs.SetString(Constants.Sound, "false");
         }
         else
         {
             SoundEffectBtn.sprite = OnSprite;
-            PlayerPrefs.SetString("Sound", "true");
+            PlayerPrefs.SetString(Constants.Sound, "true");
         }
     }
 

@@ -30,19 +30,19 @@ public class SoundManager : MonoBehaviour
     void Awake()
     {
         // First-run defaults make every check against "true" treat audio as on.
-        if (PlayerPrefs.GetString("Music") == string.Empty)
+        if (PlayerPrefs.GetString(Constants.Music) == string.Empty)
         {
-            PlayerPrefs.SetString("Music", "true");
+            PlayerPrefs.SetString(Constants.Music, "true");
         }
-        if (PlayerPrefs.GetString("Sound") == string.Empty)
+        if (PlayerPrefs.GetString(Constants.Sound) == string.Empty)
         {
-            PlayerPrefs.SetString("Sound", "true");
+            PlayerPrefs.SetString(Constants.Sound, "true");
         }
-        if (PlayerPrefs.GetString("Music") == "false")
+        if (PlayerPrefs.GetString(Constants.Music) == "false")
         {
             musicSource.Stop();
         }
-        if (PlayerPrefs.GetString("Sound") == "false")
+        if (PlayerPrefs.GetString(Constants.Sound) == "false")
         {
         }
         // A copy created by reloading a scene destroys itself, so the first instance's sources and
@@ -70,7 +70,7 @@ public class SoundManager : MonoBehaviour
 
         // The clip is assigned even when muted. The setting is read on every call, so toggling
         // applies without a restart.
-        if (PlayerPrefs.GetString("Sound") == "true")
+        if (PlayerPrefs.GetString(Constants.Sound) == "true")
         {
             efxSource.Play();
         }
@@ -81,7 +81,7 @@ public class SoundManager : MonoBehaviour
         efxSource1.Stop();
         efxSource1.clip = clip;
 
-        if (PlayerPrefs.GetString("Sound") == "true")
+        if (PlayerPrefs.GetString(Constants.Sound) == "true")
         {
             efxSource1.Play();
         }
@@ -94,7 +94,7 @@ public class SoundManager : MonoBehaviour
         efxSource2.Stop();
         efxSource2.clip = clip;
 
-        if (PlayerPrefs.GetString("Sound") == "true")
+        if (PlayerPrefs.GetString(Constants.Sound) == "true")
         {
             efxSource2.Play();
         }
