@@ -54,9 +54,9 @@ public class ChallangeResultScript : MonoBehaviour
 		if (www.text != null && www.text != string.Empty) {
 			print (">>>>JSON Data>>>>>> "+jsonResponse.ToString());
 			
-			bool josnResponseVal = (bool)jsonResponse ["isSuccess"];
+			bool isSuccessRes = (bool)jsonResponse ["isSuccess"];
 			
-			if (josnResponseVal) {
+			if (isSuccessRes) {
 				print (jsonResponse ["challenges_list"]["challenges_by_other"].Count.ToString());
 				for(int i=0;i< jsonResponse ["challenges_list"]["challenges_by_me"].Count;i++)
 				{

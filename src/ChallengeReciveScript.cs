@@ -61,9 +61,9 @@ public class ChallengeReciveScript : MonoBehaviour
 		if (www.text != null && www.text != string.Empty) {
 			print (">>>>JSON Data>>>>>> "+jsonResponse.ToString());
 			
-			bool josnResponseVal = (bool)jsonResponse ["isSuccess"];
+			bool isSuccessRes = (bool)jsonResponse ["isSuccess"];
 			
-			if (josnResponseVal) {
+			if (isSuccessRes) {
 				print (jsonResponse ["challenges_list"].Count.ToString());
 				for(int i=0;i< jsonResponse ["challenges_list"].Count;i++)
 				{
@@ -113,9 +113,9 @@ public class ChallengeReciveScript : MonoBehaviour
 		if (www.text != null && www.text != string.Empty) {
 			print (">>>>JSON Data>>>>>> "+jsonResponse.ToString());
 			
-			bool josnResponseVal = (bool)jsonResponse ["isSuccess"];
+			bool isSuccessRes = (bool)jsonResponse ["isSuccess"];
 			
-			if (josnResponseVal) {
+			if (isSuccessRes) {
 				Destroy(declineObj);
 				System.GC.Collect ();
 			} else {
@@ -139,12 +139,12 @@ public class ChallengeReciveScript : MonoBehaviour
 	public string UserDetailToJson ()
 	{
 		
-		RecieveChallengesDetail  teamdata = new RecieveChallengesDetail();
-		teamdata.to_frnd_fb_id = Constants.UserFB_ID;
-		teamdata.name=Constants.UserName;
-		teamdata.access_token=Constants.Access_Token;
+		RecieveChallengesDetail  userData = new RecieveChallengesDetail();
+		userData.to_frnd_fb_id = Constants.UserFB_ID;
+		userData.name=Constants.UserName;
+		userData.access_token=Constants.Access_Token;
 		
-		string jsonString = JsonMapper.ToJson (teamdata);
+		string jsonString = JsonMapper.ToJson (userData);
 		return jsonString;
 	}
 
@@ -152,12 +152,12 @@ public class ChallengeReciveScript : MonoBehaviour
 	public string DeclineUserDetailToJson (string chall_Id)
 	{
 		
-		DeclineChallengesDetail  teamdata = new DeclineChallengesDetail();
-		teamdata.challenge_id = chall_Id;
-		teamdata.fb_id = Constants.UserFB_ID;
-		teamdata.access_token=Constants.Access_Token;
+		DeclineChallengesDetail  declineData = new DeclineChallengesDetail();
+		declineData.challenge_id = chall_Id;
+		declineData.fb_id = Constants.UserFB_ID;
+		declineData.access_token=Constants.Access_Token;
 		
-		string jsonString = JsonMapper.ToJson (teamdata);
+		string jsonString = JsonMapper.ToJson (declineData);
 		return jsonString;
 	}
 
@@ -167,7 +167,7 @@ public class ChallengeReciveScript : MonoBehaviour
 		SoundManager.instance.PlaySingleFirst (SoundManager.instance.StartSoundClip);
 		Constants.AcceptID=int.Parse(currObj.name);
 		Constants.TimerSelect = recieveChallengeList[int.Parse(currObj.name)].game_option;
-		Constants.IsChallanegGame = true;
+		Constants.IsChallengeGame = true;
 		SceneManager.LoadScene ("Logic");
 		System.GC.Collect ();
 	}

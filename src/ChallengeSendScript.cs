@@ -55,10 +55,10 @@ public class ChallengeSendScript : MonoBehaviour
     public void ChallangeClick(GameObject Curritem)
     {
         SoundManager.instance.PlaySingleFirst(SoundManager.instance.StartSoundClip);
-        StartCoroutine(ChallengeRecordEvent(Curritem));
+        StartCoroutine(SendChallengeEvent(Curritem));
     }
 
-    IEnumerator ChallengeRecordEvent(GameObject obj)
+    IEnumerator SendChallengeEvent(GameObject obj)
     {
         ToastScript.toast.LoadingObj.SetActive(true);
         var ourPostData = UserDetailToJson(obj.name);

@@ -22,7 +22,7 @@ public class Constants : MonoBehaviour
     public static string Access_Token = "YOUR_ACCESS_TOKEN";
     public static List<FbFriendDeatail> FbFriendList = new List<FbFriendDeatail>();
     public static int AcceptID = 0;
-    public static bool IsChallanegGame = false;
+    public static bool IsChallengeGame = false;
     public static bool IsLoginWithFb = false;
     public static int AdsGamePlayCount = 0;
     public static int CurrFaceNo = 0;

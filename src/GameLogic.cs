@@ -63,52 +63,52 @@ public class GameLogic : MonoBehaviour
 	public GameObject AddItem()
 	{
 		System.GC.Collect();
-		GameObject objcInsatntiate = Instantiate(MiddleBeardPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-		objcInsatntiate.SetActive(true);
-		objcInsatntiate.transform.SetParent (MiddleBeardParent.transform);
-		objcInsatntiate.transform.localScale = MiddleBeardPrefab.transform.localScale;
+		GameObject instantiatedObj = Instantiate(MiddleBeardPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		instantiatedObj.SetActive(true);
+		instantiatedObj.transform.SetParent (MiddleBeardParent.transform);
+		instantiatedObj.transform.localScale = MiddleBeardPrefab.transform.localScale;
 		if (itemNo == 0)
 		{
-			objcInsatntiate.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardPrefab.GetComponent<RectTransform>().anchoredPosition.y,0);
+			instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardPrefab.GetComponent<RectTransform>().anchoredPosition.y,0);
 		}
 		else if(itemNo == 1)
 		{
             if (logscript.currfaceNo == 1 || logscript.currfaceNo == 4 || logscript.currfaceNo == 5 || logscript.currfaceNo == 6 || logscript.currfaceNo == 7 || logscript.currfaceNo == 8)
             {
-                objcInsatntiate.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 65, 0);
+                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 65, 0);
             }
             else if(logscript.currfaceNo == 3 || logscript.currfaceNo == 0)
             {
-                objcInsatntiate.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 80, 0);
+                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 80, 0);
             }
             else
             {
-                objcInsatntiate.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 60, 0);
+                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 60, 0);
             }
 		}
 		else
 		{
-			objcInsatntiate.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(MiddleBeardParent.transform.childCount - 2).GetComponent<RectTransform>().anchoredPosition.y,0);
+			instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(MiddleBeardParent.transform.childCount - 2).GetComponent<RectTransform>().anchoredPosition.y,0);
 		}
 		if (itemNo != 0)
 		{
 			InstantiatedObjectFullyFilledOrNot = true;
 		}
 		itemNo++;
-		return objcInsatntiate;
+		return instantiatedObj;
 	}
    
 	/// <summary>
 	/// Move Image and Scale
 	/// </summary>
 	/// <param name="ImageToFill"></param>
-	/// <param name="Compareare"></param>
-	void MoveImage(GameObject ImageToFill,GameObject Compareare)
+	/// <param name="CompareObj"></param>
+	void MoveImage(GameObject ImageToFill,GameObject CompareObj)
 	{
 		System.GC.Collect();
 		var RandNo = Random.Range (8f, 12f);
 		RectTransform ImgN = ImageToFill.GetComponent<RectTransform> ();
-		RectTransform Compare = Compareare.GetComponent<RectTransform> ();
+		RectTransform Compare = CompareObj.GetComponent<RectTransform> ();
 
         if (logscript.currfaceNo == 1 || logscript.currfaceNo == 4 || logscript.currfaceNo == 5 || logscript.currfaceNo == 6 || logscript.currfaceNo == 7 || logscript.currfaceNo == 8)
         {

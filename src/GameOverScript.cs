@@ -29,7 +29,7 @@ public class GameOverScript : MonoBehaviour
                 yield return StartCoroutine(GetComponent<LoginScript>().UpdateScoreEvent(Constants.TimerSelect, Constants.Score));
             }
         }
-        if (Constants.IsChallanegGame)
+        if (Constants.IsChallengeGame)
         {
             yield return StartCoroutine(AcceptChallengeEvent());
         }

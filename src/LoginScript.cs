@@ -155,14 +155,14 @@ public class LoginScript : MonoBehaviour {
 
 	public string UpdateScoreToJson(int secType,int score)
 	{
-		UpdateScoreDetail loginData = new UpdateScoreDetail ();
-		loginData.fb_id = Constants.UserFB_ID;
-		loginData.highscore = score.ToString();
-		loginData.access_token =Constants.Access_Token;
+		UpdateScoreDetail scoreData = new UpdateScoreDetail ();
+		scoreData.fb_id = Constants.UserFB_ID;
+		scoreData.highscore = score.ToString();
+		scoreData.access_token =Constants.Access_Token;
 		// Score and timer length are sent as strings, e.g. 10 and 42 become "10" and "42".
-		loginData.second = secType.ToString ();
+		scoreData.second = secType.ToString ();
 
-		string info=JsonMapper.ToJson (loginData);
+		string info=JsonMapper.ToJson (scoreData);
 
 		return info;
 	}

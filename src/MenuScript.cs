@@ -16,7 +16,7 @@ public class MenuScript : MonoBehaviour {
 		// Resets challenge and timer state each time the menu opens.
 		Constants.AcceptID = 0;
 		Constants.TimerSelect = 0;
-		Constants.IsChallanegGame = false;
+		Constants.IsChallengeGame = false;
 	}
 
 	void Update () {
