@@ -24,7 +24,7 @@ public class FBSharing : MonoBehaviour
     void Start()
     {
         imageicon = Constants.hostAddress.Substring(0, Constants.hostAddress.Length - 9) + "handler/Appicon/app_icon.png";
-        decp = "I just scored '" + Constants.Score + " points' on Beard Racer. Can you beat me?"; ;
+        decp = "I just scored '" + Constants.Score + " points' on Beard Racer. Can you beat me?";
         applink = "https://play.google.com/store/apps/details?id=com.beardracer";
 	    linkUri = new Uri(applink);
     }

@@ -63,7 +63,7 @@ public class GameLogic : MonoBehaviour
 	public GameObject AddItem()
 	{
 		System.GC.Collect();
-		GameObject instantiatedObj = Instantiate(MiddleBeardPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject instantiatedObj = Instantiate(MiddleBeardPrefab, Vector3.zero, Quaternion.identity);
 		instantiatedObj.SetActive(true);
 		instantiatedObj.transform.SetParent (MiddleBeardParent.transform);
 		instantiatedObj.transform.localScale = MiddleBeardPrefab.transform.localScale;
@@ -75,20 +75,20 @@ public class GameLogic : MonoBehaviour
 		{
             if (logscript.currfaceNo == 1 || logscript.currfaceNo == 4 || logscript.currfaceNo == 5 || logscript.currfaceNo == 6 || logscript.currfaceNo == 7 || logscript.currfaceNo == 8)
             {
-                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 65, 0);
+                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 65, 0);
             }
             else if(logscript.currfaceNo == 3 || logscript.currfaceNo == 0)
             {
-                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 80, 0);
+                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 80, 0);
             }
             else
             {
-                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 60, 0);
+                instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y - 60, 0);
             }
 		}
 		else
 		{
-			instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.transform.GetChild(MiddleBeardParent.transform.childCount - 2).GetComponent<RectTransform>().anchoredPosition.y,0);
+			instantiatedObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(MiddleBeardPrefab.transform.localPosition.x, MiddleBeardParent.transform.GetChild(MiddleBeardParent.transform.childCount - 2).GetComponent<RectTransform>().anchoredPosition.y,0);
 		}
 		if (itemNo != 0)
 		{
@@ -171,7 +171,7 @@ public class GameLogic : MonoBehaviour
 			}
 			else
 			{
-				MoveImage(MiddleBeardParent.transform.transform.GetChild(MiddleBeardParent.transform.childCount - 1).gameObject, MiddleBeardParent.transform.transform.GetChild(MiddleBeardParent.transform.childCount - 2).gameObject);
+				MoveImage(MiddleBeardParent.transform.GetChild(MiddleBeardParent.transform.childCount - 1).gameObject, MiddleBeardParent.transform.GetChild(MiddleBeardParent.transform.childCount - 2).gameObject);
 			}
 			float scoreVal = Random.Range(20f, 50f);
 			Constants.Score += (int)scoreVal;
